@@ -113,7 +113,7 @@ namespace Images
 		/// <param name="fileName">The filename to save.</param>
 		public void SaveToBmp(string fileName)
 		{
-			resultImage.Save(fileName);
+			resultImage.Save(fileName, ImageFormat.Bmp);
 		}
 	}
 }

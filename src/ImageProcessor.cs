@@ -156,7 +156,7 @@ namespace Images
 			// source files.
 			OnProgressInit(mosaicImage.NumBlocks);
 
-			int sourceIdx = 0;
+			int sourceIdx = -1;
 			// Files are reused in a cycle when there are fewer files than cells, so every cell is
 			// filled.
 			for (int i = 0; i < mosaicImage.NumBlocks; i++)

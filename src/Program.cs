@@ -1,0 +1,21 @@
+using System;
+using System.Windows.Forms;
+
+namespace Images
+{
+	/// <summary>
+	/// The start of the program.
+	/// </summary>
+	internal static class Program
+	{
+		/// <summary>
+		/// Runs the main window.
+		/// </summary>
+		[STAThread]
+		private static void Main()
+		{
+			Application.EnableVisualStyles();
+			Application.Run(new MainForm());
+		}
+	}
+}
