@@ -62,6 +62,7 @@ namespace Images
 			// The whole picture starts in the frame colour, and items are drawn over it. The gaps
 			// left to the right of and below each item form the frame.
 			surface.FillRectangle(myBrush, 0, 0, mySize.Width, mySize.Height);
+			myBrush.Dispose();
 		}
 
 		/// <summary>
@@ -114,6 +115,15 @@ namespace Images
 		public void SaveToBmp(string fileName)
 		{
 			resultImage.Save(fileName, ImageFormat.Bmp);
+		}
+
+		/// <summary>
+		/// Release the drawing surface and the result image.
+		/// </summary>
+		public void Dispose()
+		{
+			surface.Dispose();
+			resultImage.Dispose();
 		}
 	}
 }

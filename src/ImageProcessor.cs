@@ -150,7 +150,9 @@ namespace Images
 				return;
 
 			// A new composed image is built on every run, so tiles from an earlier run never carry
-			// over into this one.
+			// over into this one. The earlier one is released first.
+			if (mosaicImage != null)
+				mosaicImage.Dispose();
 			mosaicImage = new ComposedImage(srcWidth, srcHeight, dstWidth, dstHeight, frameWidth, frameColor);
 			// The progress range is the number of cells, one step per cell, whatever the number of
 			// source files.
