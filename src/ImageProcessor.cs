@@ -177,8 +177,7 @@ namespace Images
 
 			// The preview is always scaled to 1024x768, so it is stretched when the mosaic has
 			// another aspect ratio.
-			Size s = new Size(1024, 768);
-			miniMosaicImage = new Bitmap(mosaicImage.ResultImage, s);
+			miniMosaicImage = new Bitmap(mosaicImage.ResultImage, new Size(1024, 768));
 		}
 	}
 }
